@@ -7,7 +7,7 @@ using Xunit;
 
 public class LobbyTests
 {
-	static Lobby Enter(int height = 640, params (string key, int value)[] prefs)
+	static void Enter(int height = 640, params (string key, int value)[] prefs)
 	{
 		PlayerPrefs.DeleteAll();
 		foreach (var (key, value) in prefs) PlayerPrefs.SetInt(key, value);
@@ -19,7 +19,6 @@ public class LobbyTests
 		Time.time = 0;
 		LobbyScene.Load();
 		LobbyScene.Frame("");
-		return GameObject.Find("Main Camera").GetComponent<Lobby>();
 	}
 
 	static void Frames(params string[] lines) { foreach (var line in lines) LobbyScene.Frame(line); }
