@@ -68,7 +68,7 @@ namespace UnityEngine
 	public class Texture : Object { public int width, height; }
 	public class Texture2D : Texture { }
 	public class GUISkin : Object { }
-	public class GUIStyle { public string name; public static implicit operator GUIStyle(string name) => new() { name = name }; }
+	public class GUIStyle { public static implicit operator GUIStyle(string name) => new(); }
 
 	public record struct Color(float r, float g, float b, float a)
 	{
@@ -126,11 +126,12 @@ namespace UnityEngine
 		public static void Label(Rect position, string text) => Draw("Label", position, text);
 		public static void Label(Rect position, string text, GUIStyle style) => Draw("Label", position, text);
 		public static void Label(Rect position, Texture image) => Draw("Label", position, image.name);
-		public static void BeginGroup(Rect position, string text, GUIStyle style) { Draw("Group", position, style.name); origin = new(origin.x + position.x, origin.y + position.y); }
+		static void Begin(string kind, Rect position, string text) { Draw(kind, position, text); origin = new(origin.x + position.x, origin.y + position.y); }
+		public static void BeginGroup(Rect position, string text, GUIStyle style) => Begin("Group", position, text);
 		public static void EndGroup() => origin = default;
 		public static Rect Window(int id, Rect clientRect, WindowFunction func, string text)
 		{
-			BeginGroup(clientRect, text, "Window");
+			Begin("Window", clientRect, text);
 			func(id);
 			EndGroup();
 			return clientRect;
