@@ -46,8 +46,7 @@ public class Lobby : MonoBehaviour {
 	{
 		// screenScale becomes the ratio to a 640-pixel reference height. A 1280-pixel screen gives
 		// 2, and every GUI rect is multiplied by it.
-		float s = Screen.height ;
-		screenScale = s/screenScale ;		
+		screenScale = Screen.height/screenScale ;		
 	}
 	
 	
@@ -79,7 +78,7 @@ public class Lobby : MonoBehaviour {
 		else if( GameObject.FindWithTag("Player") )
 		{
 			 userDataChk = GameObject.FindWithTag("Player").GetComponent<UserData>() ;
-			float chkcoins = 0.0f; chkcoins  = PlayerPrefs.GetFloat("Coins");
+			float chkcoins = PlayerPrefs.GetFloat("Coins");
 			// On a later visit, the live UserData is resynced from the saved coins so both coin
 			// fields match the stored value.
 			if(  chkcoins != userDataChk.coins  )
@@ -187,10 +186,8 @@ public class Lobby : MonoBehaviour {
 		GUI.Window (0, new Rect(Screen.width/2 - 200*screenScale,150*screenScale,400*screenScale,300*screenScale), WindowProcedure, "Do you like our app?  Please rate this app!");
 		// The stored time is the DateTime.ToBinary value written when coins were last collected.
 		DateTime dt1 = DateTime.FromBinary(lastCollTm);
-		TimeSpan remainTm1 = new TimeSpan(0);
-		TimeSpan deltaTm = new TimeSpan(0) ;
 		DateTime collectTime = DateTime.Now ;
-		deltaTm = collectTime.Subtract(dt1);
+		TimeSpan deltaTm = collectTime.Subtract(dt1);
 		
 		Rect CollectButt = new Rect(Screen.width -(CollectButticon.width+20)*screenScale , Screen.height - (CollectButticon.height +70)*screenScale, CollectButticon.width*screenScale, CollectButticon.height *screenScale);
 		if( GUI.Button(CollectButt ,  CollectButticon))
@@ -218,7 +215,7 @@ public class Lobby : MonoBehaviour {
 			}
 		}
 		
-		if(  deltaTm.TotalSeconds < (float)WAITING_TIME_COLLECT_COIN  )
+		if(  deltaTm.TotalSeconds < WAITING_TIME_COLLECT_COIN  )
 		{
 			int hrs ,  mins, secs ;
 			// Remaining time is split into h:m:s. For example, 14400 − 5000 = 9400 s gives
