@@ -185,9 +185,9 @@ public class Lobby : MonoBehaviour {
 		if( showRate )
 		GUI.Window (0, new Rect(Screen.width/2 - 200*screenScale,150*screenScale,400*screenScale,300*screenScale), WindowProcedure, "Do you like our app?  Please rate this app!");
 		// The stored time is the DateTime.ToBinary value written when coins were last collected.
-		DateTime dt1 = DateTime.FromBinary(lastCollTm);
+		DateTime lastCollectTime = DateTime.FromBinary(lastCollTm);
 		DateTime collectTime = DateTime.Now ;
-		TimeSpan deltaTm = collectTime.Subtract(dt1);
+		TimeSpan deltaTm = collectTime.Subtract(lastCollectTime);
 		
 		Rect CollectButt = new Rect(Screen.width -(CollectButticon.width+20)*screenScale , Screen.height - (CollectButticon.height +70)*screenScale, CollectButticon.width*screenScale, CollectButticon.height *screenScale);
 		if( GUI.Button(CollectButt ,  CollectButticon))
